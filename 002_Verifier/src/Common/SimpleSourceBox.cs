@@ -386,7 +386,7 @@ namespace Common
 																					  this.textBoxEmails,
 																					  this.labelLists,
 																					  this.labelSourceCount});
-			this.panelSource.Dock = System.Windows.Forms.DockStyle.Top;
+			this.panelSource.Dock = System.Windows.Forms.DockStyle.Left;
 			this.panelSource.Location = new System.Drawing.Point(0, 0);
 			this.panelSource.Name = "panelSource";
 			this.panelSource.Size = new System.Drawing.Size(248, 360);
@@ -670,6 +670,7 @@ namespace Common
 				string emails = resultsSb.ToString();
 				SimpleSource.Emails = emails;
 				SimpleSource.Good = SimpleSource.Bad = "";
+				SimpleSource.Save();
 				RefreshView();
 			}
 		}

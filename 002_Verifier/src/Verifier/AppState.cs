@@ -128,6 +128,14 @@ namespace Verifier
 			Settings = Settings.Load(FileNames.Settings);
 			DomainRules = DomainRules.Deserialize(FileNames.DomainRules);
 
+			// Jet compacts only closed databases, so maintenance runs before they are opened.
+			DatabaseHelper.CheckDatabase();
+			DatabaseHelper.DatabaseMaintenance();
+			cnstring = string.Format(cnstringTemplate, FileNames.Database);
+			cn = new OleDbConnection(cnstring);
+			cn.Open();
+			DatabaseHelper.UpgradeDatabase();
+
 			cnstringLog = string.Format(cnstringTemplate, FileNames.Log);
 			
 			// Open db

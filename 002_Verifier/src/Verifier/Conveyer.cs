@@ -69,6 +69,7 @@ namespace Verifier
 			StartTime = System.DateTime.Now;
 
 			SendMgr = new SendingManager();
+			SharewareStop = false;
 			tasks.Clear();
 	
 			AppState.DirectMailer.Setup(AppState.Settings.SMTPSettings);	
@@ -318,7 +319,7 @@ namespace Verifier
 			if(!AppState.Settings.DisableVisibility)
 			{
 				// Only database sources refresh the on-screen list.
-				if(source.Type != RecipientsSourceType.File && source.Type == RecipientsSourceType.Database)
+				if(source.Type != RecipientsSourceType.Text && source.Type == RecipientsSourceType.Database)
 					AppState.MainForm.dbSourceBox.emailBox.Update(fields);
 			}
 

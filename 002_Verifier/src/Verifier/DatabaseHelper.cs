@@ -12,7 +12,7 @@ namespace Verifier
 			};
 
 		/// <summary>
-		/// Creates the working database from the template shipped in data\lndata.mdb on first run.
+		/// Creates the working database from the template shipped in Data\lndata.mdb on first run.
 		/// An existing file is never overwritten.
 		/// </summary>
 		public static void CheckDatabase()
@@ -21,7 +21,7 @@ namespace Verifier
 			{
 				if (!System.IO.File.Exists(FileNames.Database))
 				{
-					System.IO.File.Copy(Application.StartupPath + "\\data\\lndata.mdb", FileNames.Database);
+					System.IO.File.Copy(Application.StartupPath + "\\Data\\lndata.mdb", FileNames.Database);
 				}
 			} 
 			catch(Exception e)
@@ -32,6 +32,7 @@ namespace Verifier
 
 		public static void UpgradeDatabase()
 		{
+			cn = AppState.cn;
 			// get current db version
 			int version = GetDBVersion();
 			// Schemas older than version 2 replay the upgrade commands. Each command fails on its

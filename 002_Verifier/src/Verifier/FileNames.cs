@@ -24,7 +24,7 @@ namespace Verifier
 		static FileNames()
 		{
 			Log = Application.StartupPath + @"\Data\Log.mdb";
-			SendingResultsXml = Application.StartupPath + @"\data\SendingResults.Xml";
+			SendingResultsXml = Application.StartupPath + @"\Data\SendingResults.Xml";
 
 
 			Databases   = Application.StartupPath + @"\Data\Databases.bin";

@@ -12,7 +12,7 @@ namespace Verifier
 		public static string Temp;
 
 		/// <summary>
-		/// Creates only Temp; Data is expected to ship with the program.
+		/// Creates Temp and the database folder; Data is expected to ship with the program.
 		/// </summary>
 		static Folders()
 		{
@@ -24,6 +24,8 @@ namespace Verifier
 
 			if (!Directory.Exists(Temp)) 
 				Directory.CreateDirectory(Temp);
+			if (!Directory.Exists(Database)) 
+				Directory.CreateDirectory(Database);
 		}
 	}
 }
