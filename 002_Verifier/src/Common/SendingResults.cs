@@ -12,6 +12,11 @@ namespace Common
 		public string Description;
 		public string[] Codes;
 		public string[] Messages;
+
+		public SendingResult Clone()
+		{
+			return (SendingResult)MemberwiseClone();
+		}
 	}
 
 	/// <summary>
@@ -38,9 +43,16 @@ namespace Common
 			}
 		}
 
+		/// <summary>
+		/// A copy, which its caller may rename.
+		/// </summary>
 		public new SendingResult this[int code]
 		{
-			get { return (SendingResult)base[code]; }
+			get
+			{
+				SendingResult result = (SendingResult)base[code];
+				return result == null ? null : result.Clone();
+			}
 		}
 
 		/// <summary>

@@ -173,6 +173,7 @@ namespace Common
 			// toolBarButtonSave
 			// 
 			this.toolBarButtonSave.DropDownMenu = this.contextMenu;
+			this.toolBarButtonSave.Style = System.Windows.Forms.ToolBarButtonStyle.DropDownButton;
 			this.toolBarButtonSave.ImageIndex = 8;
 			this.toolBarButtonSave.Text = "Save source";
 			this.toolBarButtonSave.ToolTipText = "Save source email addresses";
@@ -279,7 +280,7 @@ namespace Common
 																					this.textBoxGood,
 																					this.label2,
 																					this.labelGoodCount});
-			this.panelGood.Dock = System.Windows.Forms.DockStyle.Left;
+			this.panelGood.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.panelGood.Location = new System.Drawing.Point(248, 0);
 			this.panelGood.Name = "panelGood";
 			this.panelGood.Size = new System.Drawing.Size(320, 360);

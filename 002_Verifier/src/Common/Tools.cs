@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 
 namespace Common
@@ -5,11 +6,15 @@ namespace Common
 	public class Tools
 	{
 		/// <summary>
-		/// Opens the file or address with the program that the system has for it.
+		/// Opens the file or address with the program that the system has for it; on Linux Mono
+		/// hands that to xdg-open.
 		/// </summary>
 		public static void ShellExecute(string path)
 		{
-			Process.Start(path);
+			if(Environment.OSVersion.Platform == PlatformID.Unix)
+				Process.Start("xdg-open", "\"" + path + "\"");
+			else
+				Process.Start(path);
 		}
 	}
 }

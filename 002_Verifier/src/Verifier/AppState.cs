@@ -97,6 +97,7 @@ namespace Verifier
 				// sources can take time.
 				waitDlg = new WaitDlg();
 				waitDlg.Show();
+				Application.DoEvents();
 
 				Registration = new Common.Registration("1", "verifier", HKEY);
 				// Start() must finish before MainForm is built, since the form reads the static

@@ -1,0 +1,5 @@
+using System.Reflection;
+
+[assembly: AssemblyTitle("Email Verifier")]
+[assembly: AssemblyProduct("Email Verifier")]
+[assembly: AssemblyVersion("1.0.0.0")]
