@@ -114,6 +114,7 @@ namespace Tests
 				Assert.Contains("nobody-here@good.test", AppState.SimpleSource.Bad);
 				Assert.Equal("Total: 7", Program.Find(form, "labelBadCount").Text);
 				Assert.Equal(before + 1, Program.LogCount("Complete verification%"));
+				Assert.Equal("Bad", AppState.SendingResults[2].Name);
 			}
 			finally
 			{
@@ -183,6 +184,11 @@ namespace Tests
 				Assert.Equal(100, AppState.Conveyer.SendMgr.CountProcessed);
 				Assert.Equal(100, TextFile.GetLinesCount(AppState.SimpleSource.FileNameGood));
 				Assert.True(driver.Texts.Contains("Free edition of the tool verify only first 100 addresses.\r\nPlease register the product for the full functionality."));
+
+				driver.Texts.Clear();
+				SetSource("user1@rule.test\r\n");
+				Run(form);
+				Assert.Empty(driver.Texts);
 			}
 			finally
 			{
