@@ -11,7 +11,7 @@ namespace Common
 	/// </summary>
 	public class WebReports
 	{
-		public static string Url = "http://www.verifier.example/webreport.asp";
+		const string Url = "http://www.verifier.example/webreport.asp";
 
 		public static bool SendWebReportTestConnection(string text)
 		{
