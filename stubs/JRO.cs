@@ -14,7 +14,7 @@ namespace JRO
 	{
 		public void CompactDatabase(string SourceConnection, string DestConnection)
 		{
-			string dest = DestConnection.Substring(DestConnection.IndexOf("Data Source=") + "Data Source=".Length).Split(';')[0].Trim().Replace('\\', '/');
+			string dest = new OleDbConnection(DestConnection).path;
 			OleDbConnection cn = new OleDbConnection(SourceConnection);
 			cn.Open();
 			try

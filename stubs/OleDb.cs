@@ -11,7 +11,7 @@ namespace System.Data.OleDb
 	public class OleDbConnection : IDisposable
 	{
 		internal SqliteConnection connection;
-		string path;
+		internal string path;
 
 		public OleDbConnection(string connectionString)
 		{
