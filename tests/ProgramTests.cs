@@ -9,7 +9,7 @@ namespace Tests
 {
 	public class ProgramTests
 	{
-		static string TempFile(string text)
+		internal static string TempFile(string text)
 		{
 			string path = Path.GetTempFileName();
 			StreamWriter writer = new StreamWriter(path);

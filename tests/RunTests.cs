@@ -196,5 +196,41 @@ namespace Tests
 				Program.CloseMainForm();
 			}
 		}
+
+		[Fact]
+		public void TextSourceRunWritesItsOwnGoodAndBadFilesAndClearEmptiesThem()
+		{
+			MainForm form = Program.OpenMainForm();
+			TextSource source = new TextSource();
+			source.FileName = ProgramTests.TempFile("postmaster@good.test\r\nno-such-user@good.test\r\nlost@missing.test\r\n");
+			source.FileNameGood = ProgramTests.TempFile("old@good.test\r\n");
+			source.FileNameBad = ProgramTests.TempFile("old1@good.test\r\nold2@good.test\r\n");
+			AppState.TextSources.Add(source);
+			try
+			{
+				((TabControl)Program.Find(form, "tabControl")).SelectedTab = (TabPage)form.textSourceBox.Parent;
+				form.textSourceBox.Bind(AppState.TextSources);
+				form.textSourceBox.listView.Items[AppState.TextSources.Count - 1].Selected = true;
+				form.textSourceBox.Start();
+				Program.WaitForRun();
+				Program.Pump(700);
+				Assert.Equal("postmaster@good.test\r\n", TextFile.GetNEmails(source.FileNameGood, 100));
+				string bad = TextFile.GetNEmails(source.FileNameBad, 100);
+				Assert.Contains("no-such-user@good.test", bad);
+				Assert.Contains("lost@missing.test", bad);
+				Assert.Equal("Total: 2", Program.Find(form.textSourceBox, "labelBadCount").Text);
+
+				form.textSourceBox.Clear();
+				Assert.Equal(0, TextFile.GetLinesCount(source.FileNameGood));
+				Assert.Equal(0, TextFile.GetLinesCount(source.FileNameBad));
+				Assert.Equal("Total: 0", Program.Find(form.textSourceBox, "labelGoodCount").Text);
+				Assert.Equal(3, TextFile.GetLinesCount(source.FileName));
+			}
+			finally
+			{
+				AppState.TextSources.RemoveAt(AppState.TextSources.Count - 1);
+				Program.CloseMainForm();
+			}
+		}
 	}
 }

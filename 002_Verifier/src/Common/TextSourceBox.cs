@@ -171,6 +171,7 @@ public class TextSourceBox : UserControl {
       // 
       // toolBarButtonStop
       // 
+      this.toolBarButtonStop.Enabled = false;
       this.toolBarButtonStop.ImageIndex = 4;
       this.toolBarButtonStop.Text = "Stop";
       // 
@@ -532,6 +533,15 @@ public class TextSourceBox : UserControl {
         else
             if( e.Button == toolBarButtonDelete)
             Remove();
+        else
+            if( e.Button == toolBarButtonStart)
+            Start();
+        else
+            if( e.Button == toolBarButtonStop)
+            Verifier.AppState.Conveyer.Stop();
+        else
+            if( e.Button == toolBarButtonClear)
+            Clear();
     }
 
     #endregion
@@ -652,6 +662,63 @@ public class TextSourceBox : UserControl {
             ExMgr.Error( ex);
         }
     }
+    #endregion
+
+    #region Start()
+
+    /// <summary>
+    /// Verify the selected source: its good and bad files get the results
+    /// </summary>
+    public void Start() {
+        if( Verifier.AppState.Conveyer.thread != null && Verifier.AppState.Conveyer.thread.IsAlive)
+            return;
+        if( listView.SelectedIndices == null || listView.SelectedIndices.Count < 1)
+            return;
+
+        Verifier.RecipientsSource recipientsSource = new Verifier.RecipientsSource();
+        recipientsSource.Type = Verifier.RecipientsSourceType.Text;
+        recipientsSource.TextSource = TextSources[listView.SelectedIndices[0]];
+        Verifier.AppState.Conveyer.source = recipientsSource;
+        if( !Verifier.AppState.Conveyer.CheckConnection())
+            return;
+
+        Verifier.AppState.Conveyer.Finished += new Verifier.Conveyer.delegateFinished( OnStop);
+        Verifier.AppState.Conveyer.Start();
+        toolBarButtonStart.Enabled = false;
+        toolBarButtonStop.Enabled = true;
+        if( !Verifier.AppState.Settings.DisableVisibility)
+            Verifier.AppState.MainForm.ShowProgressDlg();
+    }
+
+    public void OnStop() {
+        Verifier.AppState.Conveyer.Finished -= new Verifier.Conveyer.delegateFinished( OnStop);
+        toolBarButtonStart.Enabled = true;
+        toolBarButtonStop.Enabled = false;
+        listView_SelectedIndexChanged( null, null);
+    }
+
+    #endregion
+
+    #region Clear()
+
+    /// <summary>
+    /// Empty the good and bad files of the selected source
+    /// </summary>
+    public void Clear() {
+        try {
+            if( listView.SelectedIndices == null || listView.SelectedIndices.Count < 1)
+                return;
+
+            TextSource textSource = TextSources[listView.SelectedIndices[0]];
+            new StreamWriter( textSource.FileNameGood, false).Close();
+            new StreamWriter( textSource.FileNameBad, false).Close();
+            listView_SelectedIndexChanged( null, null);
+        }
+        catch( Exception ex) {
+            ExMgr.Error( ex);
+        }
+    }
+
     #endregion
 
     #region Refresh()

@@ -169,6 +169,7 @@ namespace Verifier
 			// 
 			// textBoxProxies
 			// 
+			this.textBoxProxies.AcceptsReturn = true;
 			this.textBoxProxies.Location = new System.Drawing.Point(160, 198);
 			this.textBoxProxies.Multiline = true;
 			this.textBoxProxies.Name = "textBoxProxies";
