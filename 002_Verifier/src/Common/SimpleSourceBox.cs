@@ -597,27 +597,13 @@ namespace Common
 		//Public/Protected Methods
 		public void Start()
 		{
-			// Only one run at a time: a live conveyer thread means a run is still going, so a
-			// second click does nothing.
-			if(Verifier.AppState.Conveyer.thread != null && Verifier.AppState.Conveyer.thread.IsAlive)
-				return;
-
-			Verifier.RecipientsSource recipientsSource = new Verifier.RecipientsSource();
-			recipientsSource.Type = Verifier.RecipientsSourceType.Text;
-			// The source is set on the conveyer before the connection check, so it stays in place
-			// even when the check fails and nothing starts.
-			recipientsSource.TextSource = Verifier.AppState.SimpleSource;
-			Verifier.AppState.Conveyer.source = recipientsSource;
-
-			// On a failed connection check the method returns before any handler is attached or
-			// button toggled, so the toolbar stays in its idle state.
-			if (!Verifier.AppState.Conveyer.CheckConnection())
-				return;
+			// When no run starts, the method returns before any button is toggled, so the toolbar
+			// stays in its idle state.
 
 			// OnStop puts the Start and Stop buttons back and reloads the results when the run
 			// finishes.
-			Verifier.AppState.Conveyer.Finished += new Verifier.Conveyer.delegateFinished(this.OnStop);
-			Verifier.AppState.Conveyer.Start();
+			if (!Verifier.AppState.Conveyer.Start(Verifier.AppState.SimpleSource, new Verifier.Conveyer.delegateFinished(this.OnStop)))
+				return;
 			this.toolBarButtonStart.Enabled = false;
 			this.toolBarButtonStop.Enabled = true;
 			this.toolBarButtonMonitor.Enabled = true;

@@ -670,20 +670,11 @@ public class TextSourceBox : UserControl {
     /// Verify the selected source: its good and bad files get the results
     /// </summary>
     public void Start() {
-        if( Verifier.AppState.Conveyer.thread != null && Verifier.AppState.Conveyer.thread.IsAlive)
-            return;
         if( listView.SelectedIndices == null || listView.SelectedIndices.Count < 1)
             return;
-
-        Verifier.RecipientsSource recipientsSource = new Verifier.RecipientsSource();
-        recipientsSource.Type = Verifier.RecipientsSourceType.Text;
-        recipientsSource.TextSource = TextSources[listView.SelectedIndices[0]];
-        Verifier.AppState.Conveyer.source = recipientsSource;
-        if( !Verifier.AppState.Conveyer.CheckConnection())
+        if( !Verifier.AppState.Conveyer.Start( TextSources[listView.SelectedIndices[0]], new Verifier.Conveyer.delegateFinished( OnStop)))
             return;
 
-        Verifier.AppState.Conveyer.Finished += new Verifier.Conveyer.delegateFinished( OnStop);
-        Verifier.AppState.Conveyer.Start();
         toolBarButtonStart.Enabled = false;
         toolBarButtonStop.Enabled = true;
         if( !Verifier.AppState.Settings.DisableVisibility)

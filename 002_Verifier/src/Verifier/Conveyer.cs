@@ -64,6 +64,27 @@ namespace Verifier
 			return(true);
 		}
 
+		/// <summary>
+		/// Starts a run over a text source, as the Start buttons of the source lists do; false, with
+		/// nothing started, while a run is still going or when the connection check is cancelled.
+		/// The source is set before the check, so it stays in place even when nothing starts.
+		/// finished is added to Finished only when the run starts.
+		/// </summary>
+		public bool Start(TextSource textSource, delegateFinished finished)
+		{
+			if(Busy)
+				return false;
+			RecipientsSource recipientsSource = new RecipientsSource();
+			recipientsSource.Type = RecipientsSourceType.Text;
+			recipientsSource.TextSource = textSource;
+			source = recipientsSource;
+			if(!CheckConnection())
+				return false;
+			Finished += finished;
+			Start();
+			return true;
+		}
+
 		public void Start()
 		{
 			StartTime = System.DateTime.Now;
