@@ -72,6 +72,10 @@ namespace Tests
 			Assert.Equal(DomainAction.MarkBad, restarted["rule.example"].Action);
 			Assert.Null(restarted["other.example"]);
 			Assert.Equal("rule.example", EmailTools.GetDomain("Someone@Rule.Example"));
+
+			string unreadable = TempFile("rules saved by an older version");
+			DomainRules.Deserialize(unreadable).Add(rule);
+			Assert.Equal("rules saved by an older version", File.ReadAllText(unreadable + ".bak"));
 		}
 
 		/// <summary>

@@ -1,11 +1,13 @@
 using System;
 using System.Collections;
+using System.IO;
 
 namespace Common
 {
 	/// <summary>
 	/// A list kept in a file by BinarySerializer. A file that is missing or can't be read gives an
-	/// empty list that still keeps the file name, so the next save writes that file.
+	/// empty list that still keeps the file name, so the next save writes that file; a file that is
+	/// there but can't be read is first copied to .bak.
 	/// </summary>
 	[Serializable]
 	public class BinaryList : ArrayList
@@ -26,6 +28,8 @@ namespace Common
 			}
 			catch(Exception)
 			{
+				if(File.Exists(fileName))
+					File.Copy(fileName, fileName + ".bak", true);
 			}
 
 			if(list == null || list.GetType() != empty.GetType())

@@ -563,7 +563,7 @@ public class TextSourceBox : UserControl {
                 // Selecting the new row shows its preview and counts through SelectedIndexChanged.
                 listView.Items [listView.Items.Count - 1].Selected = true;
             }
-            else TextSourceDlg.Dispose();
+            TextSourceDlg.Dispose();
         }
         catch( Exception ex) {
             ExMgr.Error( ex);
@@ -615,8 +615,7 @@ public class TextSourceBox : UserControl {
                 // rebuilt by calling the handler directly.
                 listView_SelectedIndexChanged( null, null);
             }
-            else
-                TextSourceDlg.Dispose();
+            TextSourceDlg.Dispose();
         }
         catch( Exception ex) {
             ExMgr.Error( ex);
@@ -645,10 +644,13 @@ public class TextSourceBox : UserControl {
             listView.Items.RemoveAt( item);
             TextSources.RemoveAt( item);
 
-            // The previews are cleared at once, because no row may be selected after this point.
+            // The previews, counts and View buttons drop the removed source at once, because no
+            // row may be selected after this point.
             textBoxSource.Clear();
             textBoxFilesBad.Clear();
             textBoxFilesGood.Clear();
+            TextSource = null;
+            labelSourceCount.Text = labelGoodCount.Text = labelBadCount.Text = "Total";
 
             if( listView.Items.Count == 0) return;
 
@@ -685,7 +687,9 @@ public class TextSourceBox : UserControl {
         Verifier.AppState.Conveyer.Finished -= new Verifier.Conveyer.delegateFinished( OnStop);
         toolBarButtonStart.Enabled = true;
         toolBarButtonStop.Enabled = false;
-        listView_SelectedIndexChanged( null, null);
+        // Remove may have taken the last row, and with it the source, while the run went on.
+        if( TextSource != null)
+            listView_SelectedIndexChanged( null, null);
     }
 
     #endregion
@@ -721,10 +725,9 @@ public class TextSourceBox : UserControl {
         try {
             if( listView.SelectedIndices == null || listView.SelectedIndices.Count < 1)
                 return;
-            // The row text is the source FileName, and it is used as the lookup key.
-            string key = listView.SelectedItems [0].Text;
+            // Rows and TextSources share their indexes, so two sources of one file stay apart.
             // Sets the public TextSource field, which the View buttons and GetEmailsCount read.
-            TextSource = TextSources[key];
+            TextSource = TextSources[listView.SelectedIndices[0]];
             TextSource.GetTop100();
 
             textBoxSource.Text = "";

@@ -99,7 +99,7 @@ namespace Verifier
 			AppState.Log.Add(
 				"Verification",
 				String.Format("Start verification of {0}.", source.Name),
-				String.Format("Total Addresses: {0}\r\n",SendMgr.CountTotal)
+				String.Format("Total Addresses: {0}\r\n",source.GetCount())
 				);
 		
 			thread = new Thread(new ThreadStart(Run));
@@ -113,7 +113,8 @@ namespace Verifier
 			StopTime = System.DateTime.Now;
 			State = ConveyerState.Stopped;
 			AppState.DirectMailer.Stop();
-			tasks.Clear();
+			lock(tasks)
+				tasks.Clear();
 		}
 
 		private void Run()
@@ -233,8 +234,8 @@ namespace Verifier
 				}
 
 				// After the source is exhausted, polls once a second until every queued reply is
-				// recorded.
-				while(tasks.Count > 0)
+				// recorded, or until Stop.
+				while(tasks.Count > 0 && State == ConveyerState.Working)
 				{
 					Thread.Sleep(1000);
 					CheckVerified();
@@ -273,6 +274,7 @@ namespace Verifier
 				string s = "Verification error";
 				ExMgr.Error(s, ex);
 				LogExeption(s, ex);
+				source.Close();
 			}
 			finally
 			{
@@ -300,7 +302,8 @@ namespace Verifier
 				while (AppState.DirectMailer.Processed.Count > 0) 
 				{
 					SMTPTask task = AppState.DirectMailer.Processed.Dequeue();
-					tasks.Remove(task);
+					lock(tasks)
+						tasks.Remove(task);
 
 					int intCode = task.Reply.IntCode;
 					string sMessage = task.Reply.Message.ToLower();

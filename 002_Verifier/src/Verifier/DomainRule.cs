@@ -2,6 +2,7 @@ namespace Verifier
 {
 	using System;
 	using System.Collections;
+	using System.IO;
 	using System.Windows.Forms;
 
 	[Serializable]
@@ -82,7 +83,7 @@ namespace Verifier
 
 		/// <summary>
 		/// Any read failure gives an empty list, which still keeps this file name, so the next save
-		/// overwrites that file.
+		/// overwrites that file; a file that is there but can't be read is first copied to .bak.
 		/// </summary>
 		static public DomainRules Deserialize(string fileName)
 		{
@@ -94,6 +95,8 @@ namespace Verifier
 			}
 			catch(Exception)
 			{
+				if(File.Exists(fileName))
+					File.Copy(fileName, fileName + ".bak", true);
 			}
 
 			if(domainRules == null)

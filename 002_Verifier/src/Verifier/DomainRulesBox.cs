@@ -190,7 +190,7 @@ namespace Verifier
 				listView.Items.Add(GetItem(domainRule));
 				listView.Items[listView.Items.Count-1].Selected = true;
 			}
-			DomainRuleDlg.Close();
+			DomainRuleDlg.Dispose();
 		}
 
 		public void Edit()
@@ -216,10 +216,7 @@ namespace Verifier
 					SetListViewItem(listView.Items[i], DomainRules[i]);
 					DomainRules.Serialize();
 				}
-				else
-				{
-					DomainRuleDlg.Dispose();
-				}
+				DomainRuleDlg.Dispose();
 			} 
 			catch (Exception ex) 
 			{

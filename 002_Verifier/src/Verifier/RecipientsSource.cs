@@ -64,11 +64,17 @@ namespace Verifier
 			writer.Flush();
 		}
 
+		/// <summary>
+		/// Also closes a source that failed to open, or opened only in part.
+		/// </summary>
 		public void Close()
 		{
-			reader.Close();
-			writerGood.Close();
-			writerBad.Close();
+			if(reader != null)
+				reader.Close();
+			if(writerGood != null)
+				writerGood.Close();
+			if(writerBad != null)
+				writerBad.Close();
 		}
 	}
 }
