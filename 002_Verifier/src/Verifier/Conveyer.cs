@@ -90,6 +90,7 @@ namespace Verifier
 			StartTime = System.DateTime.Now;
 
 			SendMgr = new SendingManager();
+			SendMgr.CountTotal = source.GetCount();
 			SharewareStop = false;
 			tasks.Clear();
 	
@@ -99,7 +100,7 @@ namespace Verifier
 			AppState.Log.Add(
 				"Verification",
 				String.Format("Start verification of {0}.", source.Name),
-				String.Format("Total Addresses: {0}\r\n",source.GetCount())
+				String.Format("Total Addresses: {0}\r\n",SendMgr.CountTotal)
 				);
 		
 			thread = new Thread(new ThreadStart(Run));
@@ -123,7 +124,6 @@ namespace Verifier
 			{
 				State = ConveyerState.Working;
 
-				SendMgr.CountTotal = source.GetCount();
 				source.Open();
 
 				// The limit counts pending tasks plus processed ones, so it holds while replies
