@@ -450,7 +450,7 @@ namespace Common
 			this.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(204)));
 			this.Name = "SimpleSourceBox";
 			this.Size = new System.Drawing.Size(768, 400);
-			this.SizeChanged += new System.EventHandler(this.TextSourceBox_Resize);
+			this.SizeChanged += new System.EventHandler(this.SimpleSourceBox_Resize);
 			this.panelPreview.ResumeLayout(false);
 			this.panelGood.ResumeLayout(false);
 			this.panelBad.ResumeLayout(false);
@@ -551,7 +551,7 @@ namespace Common
 			}
 			catch(Exception e)
 			{
-				ExMgr.Error(e);;
+				ExMgr.Error(e);
 			}
 
 		}
@@ -700,7 +700,7 @@ namespace Common
 			}
 		}
 
-		private void TextSourceBox_Resize(object sender, System.EventArgs e)
+		private void SimpleSourceBox_Resize(object sender, System.EventArgs e)
 		{
 			// The source and bad panels each get a third of the width; for example, a width of 768
 			// gives each of them 256.

@@ -83,7 +83,7 @@ namespace Verifier
         /// Opens the registration dialog for the shared registration state. The version and
         /// registration labels are filled once in the constructor.
         /// </summary>
-        private void buttonRegister_Click(object sender, System.EventArgs x)
+        private void buttonRegister_Click(object sender, System.EventArgs e)
         {
             AppCommon.RegistrationDlg dlg = new AppCommon.RegistrationDlg();
             dlg.Open(AppState.Registration);
