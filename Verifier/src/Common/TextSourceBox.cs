@@ -595,7 +595,7 @@ public class TextSourceBox : UserControl {
     /// </summary>
     public void Edit() {
         try {
-            TextSource TextSource = new TextSource();
+            TextSource TextSource;
 
             if( listView.SelectedIndices == null || listView.SelectedIndices.Count < 1)
                 return;

@@ -343,7 +343,7 @@ namespace Verifier
 			if(!AppState.Settings.DisableVisibility)
 			{
 				// Only database sources refresh the on-screen list.
-				if(source.Type != RecipientsSourceType.Text && source.Type == RecipientsSourceType.Database)
+				if(source.Type == RecipientsSourceType.Database)
 					AppState.MainForm.dbSourceBox.emailBox.Update(fields);
 			}
 

@@ -205,7 +205,7 @@ namespace Verifier
 					return;
 				// Edits a copy because the dialog writes into its rule while typing; on cancel,
 				// the stored rule stays as it was.
-				DomainRule domainRule = (DomainRule)DomainRules[i].Clone();
+				DomainRule domainRule = DomainRules[i].Clone();
 
 				DomainRuleDlg = new DomainRuleDlg(domainRule);
 				if(DomainRuleDlg.ShowDialog() == DialogResult.OK)
@@ -237,8 +237,6 @@ namespace Verifier
 				int i = listView.SelectedIndices[0];
 				if (i < 0)
 					return;
-				string s = listView.SelectedItems[0].Text;
-
 				// Row and rule are removed at the same index to keep both lists aligned.
 				listView.Items.RemoveAt(i);
 
