@@ -40,6 +40,7 @@ namespace Tests
 				driver.mailFrom = "checker@good.test";
 				driver.ok = true;
 				Assert.Equal(DialogResult.OK, AppState.settingsDlg.ShowDialog());
+				Assert.Equal(new string[] {"127.0.0.1", "127.0.0.3"}, ZendaDor.DNS.DnsResolver.DnsServers);
 				driver.mailFrom = "dropped@good.test";
 				driver.ok = false;
 				AppState.settingsDlg.ShowDialog();

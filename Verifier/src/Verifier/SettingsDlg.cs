@@ -318,6 +318,10 @@ namespace Verifier
 			smtp.DnsFromTcpIp = checkBoxDnsFromTcpIp.Checked;
 			smtp.PrimaryDNS = textBoxPrimaryDNS.Text.Trim();
 			smtp.SecondaryDNS = textBoxSecondaryDNS.Text.Trim();
+			if(smtp.DnsFromTcpIp)
+				ZendaDor.DNS.DnsResolver.DnsServers = null;
+			else
+				ZendaDor.DNS.DnsResolver.DnsServers = new string[] {smtp.PrimaryDNS, smtp.SecondaryDNS};
 			smtp.SendingMode = (SendingMode)comboBoxSendingMode.SelectedIndex;
 			smtp.Socks5Proxies = textBoxProxies.Text.Split(new char[] {'\r', '\n'}, StringSplitOptions.RemoveEmptyEntries);
 			smtp.CheckConnection = checkBoxCheckConnection.Checked;
